@@ -7,35 +7,32 @@ namespace autoVersion.Tests
 {
     public class ProgramTests
     {
-        private static string NewPath()
+        // Runs the program as a user does, its entry point with a file path as the argument,
+        // on a temp file holding text (none when text is null), and returns what the file then holds.
+        private static string RunOn(string text)
         {
-            return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + "_version.h");
-        }
-
-        // Runs the program as a user does: its entry point with the file path as the argument.
-        private static void Run(string path)
-        {
-            Assembly.Load("autoVersion").EntryPoint.Invoke(null, new object[] { new[] { path } });
-        }
-
-        [Fact]
-        public void MissingFileIsWrittenAtOneZeroZero()
-        {
-            string path = NewPath();
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + "_version.h");
             try
             {
-                Run(path);
-
-                Assert.Equal(
-                    "#ifndef __VERSION_H__\r\n#define __VERSION_H__\r\n\r\n" +
-                    "#define BUILD_VERSION 1.0.0    //software version\r\n\r\n" +
-                    "#endif /*__VERSION_H__*/\r\n",
-                    File.ReadAllText(path));
+                if (text != null)
+                    File.WriteAllText(path, text);
+                Assembly.Load("autoVersion").EntryPoint.Invoke(null, new object[] { new[] { path } });
+                return File.ReadAllText(path);
             }
             finally
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void MissingFileIsWrittenAtOneZeroZero()
+        {
+            Assert.Equal(
+                "#ifndef __VERSION_H__\r\n#define __VERSION_H__\r\n\r\n" +
+                "#define BUILD_VERSION 1.0.0    //software version\r\n\r\n" +
+                "#endif /*__VERSION_H__*/\r\n",
+                RunOn(null));
         }
 
         [Theory]
@@ -46,19 +43,8 @@ namespace autoVersion.Tests
         {
             string head = "// made by hand\r\n#ifndef __VERSION_H__\r\n#define __VERSION_H__\r\n\r\n#define BUILD_VERSION ";
             string tail = "    //software version\r\n\r\n#define OTHER 7\r\n#endif //__VERSION_H__\r\n";
-            string path = NewPath();
-            try
-            {
-                File.WriteAllText(path, head + before + tail);
 
-                Run(path);
-
-                Assert.Equal(head + after + tail, File.ReadAllText(path));
-            }
-            finally
-            {
-                File.Delete(path);
-            }
+            Assert.Equal(head + after + tail, RunOn(head + before + tail));
         }
 
         [Theory]
@@ -66,19 +52,7 @@ namespace autoVersion.Tests
         [InlineData("#define BUILD_VERSION 1.x.9    //software version\r\n\r\n#endif\r\n")]
         public void UnreadableFileIsLeftAsItWas(string text)
         {
-            string path = NewPath();
-            try
-            {
-                File.WriteAllText(path, text);
-
-                Run(path);
-
-                Assert.Equal(text, File.ReadAllText(path));
-            }
-            finally
-            {
-                File.Delete(path);
-            }
+            Assert.Equal(text, RunOn(text));
         }
     }
 }
