@@ -60,8 +60,8 @@ namespace autoVersion
 
             if (args != null && args.Length != 0)
             {
-                // Every failure is swallowed by the outer catch, so the tool returns normally even
-                // when nothing was written.
+                // Every failure is reported by the outer catch with exit code 1, so a build that
+                // runs this step stops when nothing was written.
                 try
                 {
                     string filename = args[0];
@@ -128,7 +128,9 @@ namespace autoVersion
                     File.WriteAllText(filename, outText);
                     //===================================================
                 }
-                catch (Exception) {
+                catch (Exception e) {
+                    Console.Error.WriteLine("error: {0}", e.Message);
+                    Environment.ExitCode = 1;
                 }
             }
         }

@@ -50,9 +50,12 @@ namespace autoVersion.Tests
         [Theory]
         [InlineData("#define BUILD_VERSION 1.0.9    //software version\n\n#endif\n")]
         [InlineData("#define BUILD_VERSION 1.x.9    //software version\r\n\r\n#endif\r\n")]
-        public void UnreadableFileIsLeftAsItWas(string text)
+        public void UnreadableFileIsLeftAsItWasAndFails(string text)
         {
             Assert.Equal(text, RunOn(text));
+            int exitCode = Environment.ExitCode;
+            Environment.ExitCode = 0;
+            Assert.Equal(1, exitCode);
         }
     }
 }
